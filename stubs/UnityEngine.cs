@@ -146,8 +146,10 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get => rotation.eulerAngles;
-            set => rotation.eulerAngles = new Vector3((value.x % 360 + 360) % 360, (value.y % 360 + 360) % 360, (value.z % 360 + 360) % 360);
+            set => rotation.eulerAngles = new Vector3(Angle(value.x), Angle(value.y), Angle(value.z));
         }
+
+        static float Angle(float degrees) => (degrees % 360 + 360) % 360;
 
         public Vector3 forward
         {
