@@ -62,8 +62,7 @@ public class CarGameplay : MonoBehaviour
                 // after the loop.
                 if (ispartical == false)
                 {
-                    Instantiate(partical_prefab, contact.point, Quaternion.identity);
-                    particalobject = GameObject.Find("explosion_asteroid(Clone)");
+                    particalobject = (GameObject)Instantiate(partical_prefab, contact.point, Quaternion.identity);
                     killSelf(2);
                     ispartical = true;
                 }
@@ -98,8 +97,9 @@ public class CarGameplay : MonoBehaviour
 
     public IEnumerator killNow(float timeKill)
     {
+        GameObject partical = particalobject;
         yield return new WaitForSeconds(timeKill);
-        Destroy(particalobject);
+        Destroy(partical);
         yield return new WaitForSeconds(0.5f);
 
     }

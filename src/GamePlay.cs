@@ -79,7 +79,7 @@ public class GamePlay : MonoBehaviour
 			arrow.transform.LookAt (parkingArea [totalParking - ParkingAreaLeft].transform);
 			Vector3 Distance = Players[CarNumber-1].transform.position - parkingArea[totalParking - ParkingAreaLeft].transform.position;
 
-			float DistanceFloat = Mathf.Round(Distance.sqrMagnitude/10000*100)/100;
+			float DistanceFloat = Mathf.Round(Distance.magnitude/1000*100)/100;
 			Distance_Text.text = "Distance "+DistanceFloat +" Km";
 		}
 		
@@ -126,7 +126,7 @@ public class GamePlay : MonoBehaviour
 		Players[CarNumber-1].rigidbody.isKinematic = true;
 		transform.parent = Players[CarNumber-1].transform;
 		ParkingTrigger.PlayerCar = Players[CarNumber-1];
-		GameStart= true;
+		GameStart= false;
 		if (player_name == "car1") {
 			levelname = "Level" + (PlayerPrefs.GetInt("Car1Level")+1);
 
@@ -285,6 +285,7 @@ public class GamePlay : MonoBehaviour
         Time.timeScale = 1f;
 		tempObj = new int[]{5,7};
 		SetActiveItem(tempObj);
+		interstitial.Destroy();
 		RequestInterstitial();
     }
 
@@ -352,10 +353,10 @@ public class GamePlay : MonoBehaviour
 						tempObj = new int[1];
 						SetActiveItem (tempObj);
 				}
-		Achivement();
 		ShowInterstitial();
         int temp1 = PlayerPrefs.GetInt("TotalScore")+life;
         PlayerPrefs.SetInt("TotalScore", temp1);
+		Achivement();
 
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();

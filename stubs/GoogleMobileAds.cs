@@ -60,6 +60,14 @@ namespace GoogleMobileAds.Api
             AdOpened?.Invoke(this, EventArgs.Empty);
             AdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        // Releases the ad: it can no longer be shown and its handlers are dropped.
+        public void Destroy()
+        {
+            loaded = false;
+            AdLoaded = AdOpened = AdClosing = AdClosed = AdLeftApplication = null;
+            AdFailedToLoad = null;
+        }
     }
 
     public class BannerView : Ad

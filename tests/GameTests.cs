@@ -75,7 +75,7 @@ public class GameTests
 	public void J2_ArrowAndDistanceGuideToTheActiveArea()
 	{
 		Play("car1", "Level1", 2, "wait 5", "drive 0 0", "wait 0.1");
-		Assert.Equal("Distance 0.17 Km", Text("Distance_mesh"));
+		Assert.Equal("Distance 0.04 Km", Text("Distance_mesh"));
 		Assert.Equal(14.04, Host.game.arrow.transform.eulerAngles.y, 2);
 		Do("drive 20 40", "wait 0.1");
 		Assert.Equal("Distance 0.01 Km", Text("Distance_mesh"));
