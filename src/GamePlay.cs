@@ -26,7 +26,6 @@ public class GamePlay : MonoBehaviour
     private UnityEngine.UI.Text PText;
 	private string levelname;
 	private string player_name;
-	private int[] tempObj ;
 	private int CarNumber;
 	private int currentlevel;
 	private int totalParking=0;
@@ -91,8 +90,7 @@ public class GamePlay : MonoBehaviour
 		loadCar();
 		loadGameAssets();
 		loadConfigure();
-		tempObj = new int[]{6};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{6});
 		//Input the UI array number to be active
 		yield return new WaitForSeconds (0.01f);
 		RequestInterstitial();
@@ -108,8 +106,7 @@ public class GamePlay : MonoBehaviour
 		yield return new WaitForSeconds (1);
 		Players [CarNumber - 1].rigidbody.isKinematic = false;
         GameStart = true;
-		tempObj = new int[]{5,7};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{5,7});
 
     }
     public void loadCar()
@@ -182,7 +179,7 @@ public class GamePlay : MonoBehaviour
     public void loadConfigure()
     {
         totalParking = parkingArea.Length;
-        ParkingAreaLeft = totalParking/1;
+        ParkingAreaLeft = totalParking;
         Debug.Log(totalParking+" "+ParkingAreaLeft);
         onNewTarget();
 
@@ -274,8 +271,7 @@ public class GamePlay : MonoBehaviour
 		ShowInterstitial();
         Debug.Log("Pause");
         Time.timeScale = 0f;
-		tempObj = new int[]{3};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{3});
     }
 
     // Resume ／ Restart ／ Quit
@@ -283,8 +279,7 @@ public class GamePlay : MonoBehaviour
     {
         Debug.Log("Resume");
         Time.timeScale = 1f;
-		tempObj = new int[]{5,7};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{5,7});
 		interstitial.Destroy();
 		RequestInterstitial();
     }
@@ -347,11 +342,9 @@ public class GamePlay : MonoBehaviour
         }
 
 		if (Application.loadedLevelName == "Level20") {
-						tempObj = new int[]{2};
-						SetActiveItem (tempObj);
+						SetActiveItem(new int[]{2});
 				} else {
-						tempObj = new int[1];
-						SetActiveItem (tempObj);
+						SetActiveItem(new int[]{0});
 				}
 		ShowInterstitial();
         int temp1 = PlayerPrefs.GetInt("TotalScore")+life;
@@ -406,8 +399,7 @@ public class GamePlay : MonoBehaviour
 		{
 		ShowInterstitial();
         GameStart = false;
-		tempObj = new int[]{4};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{4});
         Debug.Log("Timeup");
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
@@ -418,8 +410,7 @@ public class GamePlay : MonoBehaviour
 	{
 		ShowInterstitial();
 		GameStart = false;
-		tempObj = new int[]{1};
-		SetActiveItem(tempObj);
+		SetActiveItem(new int[]{1});
 		Players [CarNumber - 1].rigidbody.isKinematic= true;
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
