@@ -30,7 +30,7 @@ public class GamePlay : MonoBehaviour
 	private int currentlevel;
 	private int totalParking=0;
 	private int totalParked = 0;
-	private int life=0;
+	private int money=0;
     bool camA =true;
 	bool vehicleInMotion = false;
 	public bool takeLoad=false;
@@ -169,7 +169,7 @@ public class GamePlay : MonoBehaviour
 
 		TargetText = GameObject.Find("Target_txt").GetComponent<UnityEngine.UI.Text> ();
 		TargetText.text = "Targe : " + levelTarget [currentlevel-1] + " $";
-		life=0;
+		money=0;
         PText = GameObject.Find("P_txt").GetComponent<UnityEngine.UI.Text>();
 		Distance_Text = GameObject.Find("Distance_mesh").GetComponent<UnityEngine.UI.Text>();
 		parkingBG = parkingArea[0].transform.GetChild(0).gameObject;
@@ -207,7 +207,7 @@ public class GamePlay : MonoBehaviour
 		}
 		parkingArea[totalParking-ParkingAreaLeft].SetActive(true);
 
-		PText.text = life + "  /  P : " + ParkingAreaLeft;
+		PText.text = money + "  /  P : " + ParkingAreaLeft;
     }
 	public void enemyDown()
 	{
@@ -219,8 +219,8 @@ public class GamePlay : MonoBehaviour
 	}
 	public IEnumerator collisioneffect()
 	{
-		life-=5;
-		PText.text = life + "  /  P : " + ParkingAreaLeft;
+		money-=5;
+		PText.text = money + "  /  P : " + ParkingAreaLeft;
 		CollisionSprite.enabled = true;
 		yield return new WaitForSeconds (1.5f);
 		CollisionSprite.enabled =false;
@@ -347,13 +347,13 @@ public class GamePlay : MonoBehaviour
 						SetActiveItem(new int[]{0});
 				}
 		ShowInterstitial();
-        int temp1 = PlayerPrefs.GetInt("TotalScore")+life;
+        int temp1 = PlayerPrefs.GetInt("TotalScore")+money;
         PlayerPrefs.SetInt("TotalScore", temp1);
 		Achivement();
 
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
-		text2.text = "Earn : " + life + " $";
+		text2.text = "Earn : " + money + " $";
 	}
 
 
@@ -369,10 +369,10 @@ public class GamePlay : MonoBehaviour
 		} else {
 			Players[CarNumber-1].animation.Play(CarAnimation[CarNumber-1,1]);
 			TargetText.text = "Pickup Coustumer";
-			life+=30;
+			money+=30;
 		}
 		takeLoad = !takeLoad;
-		PText.text =life + "  /  P : " + ParkingAreaLeft;
+		PText.text =money + "  /  P : " + ParkingAreaLeft;
 		Debug.Log(totalParking/2*30-10);
 		
 		yield return new WaitForSeconds (2);
@@ -380,13 +380,13 @@ public class GamePlay : MonoBehaviour
 		_customer.SetActive(false);
 		Players [CarNumber - 1].rigidbody.isKinematic= false;
 		if (ParkingAreaLeft == 0) {
-			if(life <=0)
+			if(money <=0)
 			{
 				Debug.Log("levelFaild");
 				levelFailed();}
 			else
 			{
-				if(levelTarget [currentlevel - 1] > life){
+				if(levelTarget [currentlevel - 1] > money){
 					levelFailed();}
 				else
 					LeveComplete();
@@ -403,7 +403,7 @@ public class GamePlay : MonoBehaviour
         Debug.Log("Timeup");
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
-		text2.text = "Earn : " + life + " $";
+		text2.text = "Earn : " + money + " $";
 		
      }
 	public void levelFailed()
@@ -414,11 +414,11 @@ public class GamePlay : MonoBehaviour
 		Players [CarNumber - 1].rigidbody.isKinematic= true;
 		UnityEngine.UI.Text text2 =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
-		if (life <= 0) {
-						life = 0;
+		if (money <= 0) {
+						money = 0;
 				}
-		text2.text = "Earn : " + life + " $";
-		int temp1 = PlayerPrefs.GetInt("TotalScore")+life;
+		text2.text = "Earn : " + money + " $";
+		int temp1 = PlayerPrefs.GetInt("TotalScore")+money;
 		PlayerPrefs.SetInt("TotalScore", temp1);
 		
 	}
