@@ -113,9 +113,8 @@ public class GamePlay : MonoBehaviour
     {
 		player_name = PlayerPrefs.GetString ("Carname");
 
-		string temp = player_name;
-		string[] var_ = temp.Split('r');
-		CarNumber = int.Parse(var_[1]);
+		string[] nameParts = player_name.Split('r');
+		CarNumber = int.Parse(nameParts[1]);
 
 		DeleteUnusedItem (Players);
 		Players [CarNumber - 1].transform.rotation = transform.rotation;
@@ -147,9 +146,8 @@ public class GamePlay : MonoBehaviour
 		PlayerCamera._distance = cameraP[CarNumber - 1,0];
 		PlayerCamera._height = cameraP[CarNumber - 1,1];
 
-		string temp = Application.loadedLevelName;
-		string [] var_ = temp.Split('l');
-		currentlevel = int.Parse(var_ [1]);
+		string[] nameParts = Application.loadedLevelName.Split('l');
+		currentlevel = int.Parse(nameParts[1]);
 		timer.currentLevel = currentlevel;
 		timer.timeLeft = levelTimer [CarNumber - 1,currentlevel-1]+20;
 
