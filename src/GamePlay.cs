@@ -37,7 +37,7 @@ public class GamePlay : MonoBehaviour
 	private UnityEngine.UI.Text Distance_Text;
 	private GameObject closest;
 	private GameObject player;
-	private bool tembBool= false;
+	private bool everyOther= false;
 		
 	// Distance between cameras
 	private float[,] cameraP = { {4f, 1.5f }, { 4f, 1.5f } };
@@ -68,7 +68,7 @@ public class GamePlay : MonoBehaviour
         GameStart = false;
         MasterAudio.PlaylistMasterVolume = PlayerPrefs.GetFloat("VolumeLevel");
         MasterAudio.MasterVolumeLevel = PlayerPrefs.GetFloat("SFXVolumeLevel");
-       StartCoroutine(Initializ());
+       StartCoroutine(Initialize());
     }
 
     void Update()
@@ -83,7 +83,7 @@ public class GamePlay : MonoBehaviour
 		}
 		
     }
-    IEnumerator Initializ()
+    IEnumerator Initialize()
     {
 		
         changeCamera(); 
@@ -188,8 +188,8 @@ public class GamePlay : MonoBehaviour
 		for(int i =0;i<totalParking;i++)
 		{
 			parkingArea[i].SetActive(false);
-			tembBool =! tembBool;
-			if(tembBool)
+			everyOther = !everyOther;
+			if(everyOther)
 			{
 				if(CarNumber==1)
 				{
@@ -347,11 +347,11 @@ public class GamePlay : MonoBehaviour
 		ShowInterstitial();
         int temp1 = PlayerPrefs.GetInt("TotalScore")+money;
         PlayerPrefs.SetInt("TotalScore", temp1);
-		Achivement();
+		Achievement();
 
-		UnityEngine.UI.Text text2 =
+		UnityEngine.UI.Text scoreText =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
-		text2.text = "Earn : " + money + " $";
+		scoreText.text = "Earn : " + money + " $";
 	}
 
 
@@ -399,9 +399,9 @@ public class GamePlay : MonoBehaviour
         GameStart = false;
 		SetActiveItem(new int[]{4});
         Debug.Log("Timeup");
-		UnityEngine.UI.Text text2 =
+		UnityEngine.UI.Text scoreText =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
-		text2.text = "Earn : " + money + " $";
+		scoreText.text = "Earn : " + money + " $";
 		
      }
 	public void levelFailed()
@@ -410,12 +410,12 @@ public class GamePlay : MonoBehaviour
 		GameStart = false;
 		SetActiveItem(new int[]{1});
 		Players [CarNumber - 1].rigidbody.isKinematic= true;
-		UnityEngine.UI.Text text2 =
+		UnityEngine.UI.Text scoreText =
 			GameObject.Find("score_txt").GetComponent<UnityEngine.UI.Text>();
 		if (money <= 0) {
 						money = 0;
 				}
-		text2.text = "Earn : " + money + " $";
+		scoreText.text = "Earn : " + money + " $";
 		int temp1 = PlayerPrefs.GetInt("TotalScore")+money;
 		PlayerPrefs.SetInt("TotalScore", temp1);
 		
@@ -429,9 +429,9 @@ public class GamePlay : MonoBehaviour
 			cam_[0].GetComponent<AudioListener>().enabled = true;
 			cam_[1].GetComponent<AudioListener>().enabled = false;
             camA=!camA;
-			Text text2 =
+			Text camText =
 				GameObject.Find("CAM").GetComponent<Text>();
-			text2.text = "Camera Auto";
+			camText.text = "Camera Auto";
 		}
 		else
 		{
@@ -440,9 +440,9 @@ public class GamePlay : MonoBehaviour
 			cam_[0].GetComponent<AudioListener>().enabled = false;
 			cam_[1].GetComponent<AudioListener>().enabled = true;
 			camA=!camA;
-			Text text2 =
+			Text camText =
 				GameObject.Find("CAM").GetComponent<Text>();
-			text2.text = "Camera Manual";
+			camText.text = "Camera Manual";
 
 		}
        
@@ -473,7 +473,7 @@ public class GamePlay : MonoBehaviour
 	private GoogleMobileAds.Api.InterstitialAd interstitial;
 	private string admobid;
 
-	private void Achivement()
+	private void Achievement()
 	{
 		int temp1 = PlayerPrefs.GetInt("Car1Level");
 		if (temp1>=10) {
