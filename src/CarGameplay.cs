@@ -15,12 +15,12 @@ public class CarGameplay : MonoBehaviour
     GameObject particalobject;
     GameObject particalobject2;
     GameObject zombie;
-    GamePlay player_State;
+    GamePlay gamePlay;
     private bool carActive, carDown;
     // Use this for initialization
     void Start()
     {
-        player_State = FindObjectOfType(typeof(GamePlay)) as GamePlay;
+        gamePlay = FindObjectOfType(typeof(GamePlay)) as GamePlay;
         ispartical = false;
     }
 
@@ -35,7 +35,7 @@ public class CarGameplay : MonoBehaviour
             {
                 Debug.Log(transform.eulerAngles.z + " ++");
                 carDown = true;
-                player_State.levelFailed();
+                gamePlay.levelFailed();
             }
         }
     }
@@ -69,7 +69,7 @@ public class CarGameplay : MonoBehaviour
             }
 
             Handheld.Vibrate();
-            StartCoroutine(player_State.collisioneffect());
+            StartCoroutine(gamePlay.collisioneffect());
             ispartical = false;
         }
 
@@ -91,7 +91,7 @@ public class CarGameplay : MonoBehaviour
         Destroy(zombie);
         yield return new WaitForSeconds(1);
         yield return new WaitForSeconds(0.5f);
-        player_State.levelFailed();
+        gamePlay.levelFailed();
     }
 
 
