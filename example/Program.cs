@@ -1,5 +1,5 @@
 // The host: does the engine's part for one level of the game. It builds the scene that the scripts
-// look up and bind, runs the frames and delivers the player's typed actions (../shared/JOBS.md).
+// look up and bind, runs the frames and delivers the player's typed actions.
 using System;
 using System.Globalization;
 using System.Linq;

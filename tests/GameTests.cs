@@ -47,7 +47,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J1_StartCountsDownThenShowsTheDrivingScreen()
+	public void StartCountsDownThenShowsTheDrivingScreen()
 	{
 		PlayerPrefs.SetFloat("VolumeLevel", 0.5f);
 		PlayerPrefs.SetFloat("SFXVolumeLevel", 0.25f);
@@ -72,7 +72,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J2_ArrowAndDistanceGuideToTheActiveArea()
+	public void ArrowAndDistanceGuideToTheActiveArea()
 	{
 		Play("car1", "Level1", 2, "wait 5", "drive 0 0", "wait 0.1");
 		Assert.Equal("Distance 0.04 Km", Text("Distance_mesh"));
@@ -83,7 +83,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J3_ParkingPicksUpThenDropsTheCustomer()
+	public void ParkingPicksUpThenDropsTheCustomer()
 	{
 		Play("car1", "Level1", 3, "wait 5", "park");
 		Assert.Equal(new[] { false, true, false }, Host.game.parkingArea.Select(a => a.activeSelf));
@@ -103,7 +103,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J4_TheLastAreaWithTheTargetCompletesTheLevel()
+	public void TheLastAreaWithTheTargetCompletesTheLevel()
 	{
 		PlayerPrefs.SetInt("TotalScore", 100000);
 		Social.localUser.authenticated = true;
@@ -138,7 +138,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J5_MoneyBelowTheTargetAfterTheLastAreaFails()
+	public void MoneyBelowTheTargetAfterTheLastAreaFails()
 	{
 		Finish("car1", "Level3", 2);
 		Assert.Equal(new[] { 1 }, Shown);
@@ -172,7 +172,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J6_CrashExplodesOnceVibratesAndCostsFive()
+	public void CrashExplodesOnceVibratesAndCostsFive()
 	{
 		Play("car1", "Level1", 2, "wait 5", "drive 3 4", "crash");
 		Image sprite = GameObject.Find("CollisionSprite").GetComponent<Image>();
@@ -189,7 +189,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J7_ResetPutsTheCarAboveTheRespawnPointUntilTheLevelEnds()
+	public void ResetPutsTheCarAboveTheRespawnPointUntilTheLevelEnds()
 	{
 		Play("car1", "Level1", 2, "wait 5", "height", "drive 30 30", "roll 20");
 		Car.rigidbody.velocity = new Vector3(1, 2, 3);
@@ -204,7 +204,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J8_TimeUpEndsTheLevelOnce()
+	public void TimeUpEndsTheLevelOnce()
 	{
 		Play("car1", "Level1", 2, "wait 5");
 		Assert.Equal("89", Text("Timer"));
@@ -218,7 +218,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J9_PauseStopsTimeUntilResume()
+	public void PauseStopsTimeUntilResume()
 	{
 		Play("car1", "Level1", 2, "wait 5", "park", "Pause", "wait 3");
 		Assert.Equal(0, Time.timeScale);
@@ -234,7 +234,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J10_SceneButtonsLoadTheirScenes()
+	public void SceneButtonsLoadTheirScenes()
 	{
 		Play("car1", "Level1", 2, "wait 5", "Pause");
 		GamePlay first = Host.game;
@@ -265,7 +265,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J11_CamerasSwapAndFollowTheCar()
+	public void CamerasSwapAndFollowTheCar()
 	{
 		Play("car1", "Level1", 2, "wait 5", "changeCamera", "drive 10 10", "wait 0.1");
 		GameObject auto = Host.game.cam_[0], manual = Host.game.cam_[1];
@@ -282,14 +282,14 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J12_PromotionButtonsOpenTheirStorePages()
+	public void PromotionButtonsOpenTheirStorePages()
 	{
 		Play("car1", "Level1", 2, "AD1", "AD2", "AD3", "AD4", "AD5");
 		Assert.Equal(5, Count("Opening https://play.google.com/store/apps/details?id="));
 	}
 
 	[Fact]
-	public void J13_EachShownInterstitialFlipsTheNextAdUnit()
+	public void EachShownInterstitialFlipsTheNextAdUnit()
 	{
 		Play("car1", "Level1", 2, "wait 5", "Pause");
 		Assert.Equal(1, Count("Showing ad unit YOUR_INTERSTITIAL_AD_UNIT_ID_2"));
