@@ -23,7 +23,7 @@ public class GameTests
 	}
 
 	static GameObject Car => ParkingTrigger.PlayerCar;
-	static int[] Shown => Enumerable.Range(0, 8).Where(i => Host.game.UI[i].activeInHierarchy).ToArray();
+	static int[] Shown => Enumerable.Range(0, Host.game.UI.Length).Where(i => Host.game.UI[i].activeInHierarchy).ToArray();
 	static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 	int Count(string text) => output.ToString().Split('\n').Count(line => line.Contains(text));
 
